@@ -130,6 +130,7 @@ public static class Program
 		joystick = Child (new GameObject ("CNControlCamera"), "CNJoystick").AddComponent<CNJoystick> ();
 		var canvas = new GameObject ("Canvas");
 		canvas.AddComponent<DynamicButtonClick> ();
+		canvas.AddComponent<GamePlay> ();
 		var volume = canvas.AddComponent<VolumeController> ();
 		var hud = Panel (canvas, "HudPanel", true, "PauseButton");
 		Child (hud, "Score").AddComponent<Text> ().text = "0";

@@ -46,10 +46,12 @@ public class GameStatus : MonoBehaviour {
 				if (CurrentScreen == GameScreen.GamePlay)
 				{
 						Pause();
+						CurrentScreen = GameScreen.Paused;
 				}
 				else if (CurrentScreen == GameScreen.Paused)
 				{
 						Resume();
+						CurrentScreen = GameScreen.GamePlay;
 				}
 		}
 	

@@ -21,6 +21,27 @@ public class Player : MonoBehaviour {
 				}
 		}
 
+		public void FireGun()
+		{
+				Instantiate (Gun, transform.position, Quaternion.identity);
+		}
+
+		public void FireLaser()
+		{
+				Instantiate (Laser, transform.position, Quaternion.identity);
+		}
+
+		public void FireMissile()
+		{
+				Instantiate (Missile, transform.position, Quaternion.identity);
+		}
+
+		public void DropBomb()
+		{
+				Instantiate (Bomb, transform.position, Quaternion.identity);
+				transform.FindChild ("BombSound").GetComponent<AudioSource> ().Play ();
+		}
+
 		public void Destroy()
 		{
 				Instantiate (Explosion, transform.position, Quaternion.identity);
