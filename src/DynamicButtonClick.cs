@@ -1,4 +1,3 @@
-using System.Threading;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,6 +60,7 @@ public class DynamicButtonClick : MonoBehaviour
 			ClickSound ();
 			GameStatus.GetPanel (GameScreen.Hud).SetActive (false); 
 			GameStatus.GetPanel (GameScreen.Paused).SetActive (true);
+			GameStatus.CurrentScreen = GameScreen.Paused;
 			GameStatus.Pause ();
 		}
 	
@@ -156,7 +156,7 @@ public class DynamicButtonClick : MonoBehaviour
 
 			// Control names must match these literals exactly. An unlisted name only flashes its
 			// sprite.
-			if (control == "MenuButton") { Thread.Sleep(500); Application.LoadLevel ("MainMenu"); }
+			if (control == "MenuButton") { yield return new WaitForSeconds(0.5f); Application.LoadLevel ("MainMenu"); }
 			if (control == "RetryButton") { Application.LoadLevel ("GamePlay"); }
 
 			if (control == "PromptYesButton") { Application.LoadLevel ("MainMenu"); }

@@ -13,11 +13,11 @@ public class Player : MonoBehaviour {
 		{
 				if (GameStatus.Started) 
 				{
-						// The input is normalized, so any nonzero tilt moves at the full 2 units
-						// per second. Zero input stays zero.
+						// The input is normalized, so any nonzero tilt moves at the full
+						// PLAYER_SPEED units per second. Zero input stays zero.
 						Vector2 dir = new Vector2(MovementJoystick.GetAxis("Horizontal"), MovementJoystick.GetAxis("Vertical"));
 						dir.Normalize();
-						transform.Translate(dir * 2 * Time.deltaTime);
+						transform.Translate(dir * Variable.PLAYER_SPEED * Time.deltaTime);
 				}
 		}
 
