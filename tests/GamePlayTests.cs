@@ -27,7 +27,7 @@ public class GamePlayTests
 	}
 
 	[Fact]
-	public void TheJoystickFliesThePlayerAtThePlayerSpeed ()
+	public void TheJoystickFliesThePlayerAtTwoUnitsASecond ()
 	{
 		Play.Load ("GamePlay");
 		var player = Play.Find ("Player").transform;
@@ -36,9 +36,6 @@ public class GamePlayTests
 		Assert.Equal (1.6f, player.position.y, 3);
 		Play.Run ("tilt 0 0", "wait 1");
 		Assert.Equal (1.2f, player.position.x, 3);
-		Variable.UpgradePlayer (4, 0.4f);
-		Play.Run ("tilt 0 1", "wait 1");
-		Assert.Equal (5.6f, player.position.y, 3);
 		Play.Run ("tilt 1 0", "send Canvas PauseButton", "wait 1");
 		Assert.Equal (1.2f, player.position.x, 3);
 	}

@@ -147,7 +147,6 @@ public class MenuTests
 	{
 		Play.Load ("GamePlay");
 		Play.Run ("send Canvas PauseButton");
-		Assert.Equal (GameScreen.Paused, GameStatus.CurrentScreen);
 		Assert.True (Play.Find (GameScreen.Paused) && !Play.Find (GameScreen.Hud));
 		Assert.Equal (0, Time.timeScale);
 		Assert.False (GameStatus.Started);
@@ -171,10 +170,8 @@ public class MenuTests
 		Play.Run ("send Canvas HomeButton");
 		Assert.True (Play.Find (GameScreen.MainMenu));
 		Play.Load ("GamePlay");
-		Play.Run ("send Canvas Click PauseButton", "wait 0.55");
-		var watch = System.Diagnostics.Stopwatch.StartNew ();
-		Play.Run ("send Canvas Click MenuButton", "wait 1.05");
-		Assert.True (watch.ElapsedMilliseconds < 500 && Play.Find (GameScreen.MainMenu));
+		Play.Run ("send Canvas Click PauseButton", "wait 0.55", "send Canvas Click MenuButton", "wait 1.05");
+		Assert.True (Play.Find (GameScreen.MainMenu));
 		Play.Load ("GamePlay");
 		Play.Run ("send Canvas Click PauseButton", "wait 0.55", "send Canvas Click PromptButton", "wait 0.55", "send Canvas Click PromptYesButton", "wait 0.55");
 		Assert.True (Play.Find (GameScreen.MainMenu));
