@@ -105,8 +105,8 @@ public class DynamicButtonClick : MonoBehaviour
 			// missing one loads as null.
 			string controlOn = control + "On";
 			string controlOff = control + "Off";
-			Sprite onSprite = (Sprite)Resources.Load<Sprite>("MainMenuPanel/" + controlOn);
-			Sprite offSprite = (Sprite)Resources.Load<Sprite>("MainMenuPanel/" + controlOff);
+			Sprite onSprite = Resources.Load<Sprite>("MainMenuPanel/" + controlOn);
+			Sprite offSprite = Resources.Load<Sprite>("MainMenuPanel/" + controlOff);
 
 			//button click
 			GameObject.Find (control).GetComponent<Image>().sprite = onSprite;
