@@ -75,7 +75,7 @@ public class Player : MonoBehaviour {
 				var other = surface.gameObject;
 
 				// Contact with any of these tags kills at once, regardless of remaining health.
-				if (other.tag == "Enemy" || other.tag == "Ground" || other.tag == "MissileLauncher" || other.tag == "GroundMissile" || surface.gameObject.tag == "GroundMissile") 
+				if (other.tag == "Enemy" || other.tag == "Ground" || other.tag == "MissileLauncher" || other.tag == "GroundMissile") 
 				{
 						ForceDestruction();
 				}
