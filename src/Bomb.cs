@@ -27,7 +27,7 @@ public class Bomb : MonoBehaviour {
 				if (player != null)
 				{
 						// Stops the player's bomb sound only if the player still exists.
-						GameObject.FindWithTag("Player").transform.FindChild("BombSound").GetComponent<AudioSource>().Stop();
+						player.transform.FindChild("BombSound").GetComponent<AudioSource>().Stop();
 				}
 
         // The explosion sound plays on every collision, whatever was struck.
